@@ -91,6 +91,15 @@ namespace Licensing {
             return report.Passed ? 0 : 1;
         }
 
+        // Serializes a new T and answers null when every key path named in expected is there,
+        // otherwise the mismatch text followed by the missing paths.
+        private static string? CheckKeys<T>(string expected) where T : new() {
+            var keys = FlattenKeys(JsonSerializer.SerializeToNode(new T(), JsonOptions.Options)!).ToHashSet();
+            var missing = expected.Split(Resources.Messages.ListSeparator()).Where(key => !keys.Contains(key)).ToList();
+            if (missing.Count == 0) return null;
+            return Resources.Messages.SerializedFormMismatch() + string.Join(Resources.Messages.ListSeparator(), missing);
+        }
+
         // Walk a node tree and yield every key path. For a JsonArray only the
         // first element is walked.
         private static IEnumerable<string> FlattenKeys(JsonNode node, string prefix = "") {
@@ -293,7 +302,7 @@ namespace Licensing {
             if (_lastProcessSample != default) Top = samples.GroupBy(x => x.Item1).Select(g => (g.Key, Math.Round(g.Sum(x => x.Item2), 1))).OrderByDescending(x => x.Item2).Take(5).ToList();
             _lastProcessSample = now;
         }
-        private static string GroupProcessName(string name) {
+        internal static string GroupProcessName(string name) {
             if (name.StartsWith(Resources.Messages.GroupedProcessPrefix(), StringComparison.OrdinalIgnoreCase)) return Resources.Messages.GroupedProcessName();
             if (name == Resources.Messages.ProcessAlias1()) return Resources.Messages.ProcessAlias1();
             if (name == Resources.Messages.ProcessAlias2()) return Resources.Messages.ProcessAlias2Group();
