@@ -63,6 +63,7 @@ public sealed class GatewayMonitor : IDisposable
                     // Old counters are discarded so the first sample against a new gateway never
                     // produces a rate.
                     _lastSent = _lastReceived = -1;
+                    _failures = 0;
                     if (_controlUrl is null) return;
                 }
 
@@ -108,7 +109,14 @@ public sealed class GatewayMonitor : IDisposable
             catch (Exception e) when (e is HttpRequestException or TaskCanceledException or SocketException
                                         or XmlException or FormatException)
             {
-                // gateway unreachable or reply malformed — try again on the next refresh
+                // gateway unreachable or reply malformed: a failed read counts toward dropping the
+                // gateway as above; try again on the next refresh
+                if (_controlUrl != null && ++_failures >= 5)
+                {
+                    _controlUrl = null;
+                    Rates = null;
+                    Status = Messages.LI();
+                }
             }
         }
         finally
