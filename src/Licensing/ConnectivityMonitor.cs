@@ -157,12 +157,17 @@ public sealed class ConnectivityMonitor : IDisposable
         // The time is taken before sending, so each sample is stamped with when the ping left.
         var at = DateTime.Now;
         long? ms = null;
+        IPAddress? address;
+        lock (sync)
+            address = target.Address;
+        if (address == null)
+            return;
         try
         {
             using var ping = new Ping();
             // A 900 ms timeout keeps each round within the one-second tick; a timeout or failure
             // is stored as a null latency, which counts as loss.
-            var reply = await ping.SendPingAsync(target.Address!, 900);
+            var reply = await ping.SendPingAsync(address, 900);
             if (reply.Status == IPStatus.Success)
                 ms = reply.RoundtripTime;
         }
@@ -172,6 +177,9 @@ public sealed class ConnectivityMonitor : IDisposable
 
         lock (sync)
         {
+            // A reply for an address that was changed or cleared meanwhile is dropped.
+            if (!address.Equals(target.Address))
+                return;
             target.Samples.Enqueue((at, ms));
             // Keeps at most 120 samples per target, about two minutes at one sample per second.
             while (target.Samples.Count > MaxSamples)
