@@ -241,10 +241,12 @@ namespace Licensing {
                 };
                 using (var process = Process.Start(info)) {
                     if (process == null) return;
-                    string? line = process.StandardOutput.ReadLine();
-                    // Only the first output line is used; the wait is capped at 2 s, and a line
-                    // that does not parse leaves GpuTemp unchanged.
-                    process.WaitForExit(2000);
+                    Task<string?> read = process.StandardOutput.ReadLineAsync();
+                    // Only the first output line is used; reading and the wait are each capped at
+                    // 2 s, a tool still running then is killed, and a line that does not parse
+                    // leaves GpuTemp unchanged.
+                    string? line = read.Wait(2000) ? read.Result : null;
+                    if (!process.WaitForExit(2000)) process.Kill(true);
                     if (double.TryParse(line?.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out double temperature)) GpuTemp = temperature;
                 }
             } catch { }
