@@ -62,20 +62,20 @@ public sealed class PacketSniffer : IDisposable
             var dev = CaptureDeviceList.Instance.FirstOrDefault(d => d.Name == deviceId);
             if (dev == null) { LastError = Messages.Iw(); return false; }
             dev.Open(DeviceModes.Promiscuous, 100);
+            // The handle is stored as soon as the device is open, so a failed filter or start
+            // leaves it for StopCapture2 to close; a failed open leaves nothing to close.
+            _handle        = dev;
             // The target is set before the handler is attached, so the first arriving packet
             // already has an address to compare against.
             dev.Filter = $"{Messages.IX()}{target}";
             _target      = target;
             dev.OnPacketArrival += OnArrival;
             dev.StartCapture();
-            // The handle is stored only after capture starts, so a failed open leaves no device
-            // for StopCapture2 to close.
-            _handle        = dev;
             ActiveDevice   = deviceId;
             LastError      = null;
             return true;
         }
-        catch (Exception e) { LastError = e.Message; return false; }
+        catch (Exception e) { LastError = e.Message; StopCapture2(); return false; }
     }
 
     private void OnArrival(object sender, PacketCapture e)
