@@ -71,14 +71,7 @@ public sealed class GatewayMonitor : IDisposable
                 long? sent = await QueryCounterAsync(Messages.LH(), Messages.Lh());
                 if (!received.HasValue || !sent.HasValue)
                 {
-                    // Five failed reads in a row drop the gateway, and the next refresh
-                    // rediscovers it once the discovery wait has passed.
-                    if (++_failures >= 5)
-                    {
-                        _controlUrl = null;
-                        Rates = null;
-                        Status = Messages.LI();
-                    }
+                    CountFailedRead();
                     return;
                 }
 
@@ -109,20 +102,25 @@ public sealed class GatewayMonitor : IDisposable
             catch (Exception e) when (e is HttpRequestException or TaskCanceledException or SocketException
                                         or XmlException or FormatException)
             {
-                // gateway unreachable or reply malformed: a failed read counts toward dropping the
-                // gateway as above; try again on the next refresh
-                if (_controlUrl != null && ++_failures >= 5)
-                {
-                    _controlUrl = null;
-                    Rates = null;
-                    Status = Messages.LI();
-                }
+                // gateway unreachable or reply malformed — a read against a found gateway counts
+                // as failed; try again on the next refresh
+                if (_controlUrl != null) CountFailedRead();
             }
         }
         finally
         {
             Interlocked.Exchange(ref _refreshing, 0);
         }
+    }
+
+    private void CountFailedRead()
+    {
+        // Five failed reads in a row drop the gateway, and the next refresh rediscovers it once
+        // the discovery wait has passed.
+        if (++_failures < 5) return;
+        _controlUrl = null;
+        Rates = null;
+        Status = Messages.LI();
     }
 
     /// <summary>Drops the gateway when it keeps reporting almost no traffic while the
