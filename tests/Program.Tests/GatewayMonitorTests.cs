@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using Licensing;
 using Licensing.Resources;
@@ -21,13 +19,9 @@ public class GatewayMonitorTests
     public async Task AGatewayThatStopsAnsweringIsDroppedAfterFiveFailedReads()
     {
         // A found gateway whose control endpoint now refuses every connection.
-        var closed = new TcpListener(IPAddress.Loopback, 0);
-        closed.Start();
-        int port = ((IPEndPoint)closed.LocalEndpoint).Port;
-        closed.Stop();
         using var monitor = new GatewayMonitor();
         typeof(GatewayMonitor).GetField("_controlUrl", BindingFlags.NonPublic | BindingFlags.Instance)!
-            .SetValue(monitor, new Uri($"http://127.0.0.1:{port}/control"));
+            .SetValue(monitor, new Uri($"http://127.0.0.1:{TestSetup.FreeLoopbackPort()}/control"));
 
         for (int i = 0; i < 4; i++) await monitor.RefreshAsync();
         Assert.Equal(Messages.IW(), monitor.Status);

@@ -21,11 +21,17 @@ internal static class TestSetup
         Directory.CreateDirectory(Path.Combine(home, ".local", "share"));
         Environment.SetEnvironmentVariable("HOME", home);
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+        ActivationUrl = $"http://127.0.0.1:{FreeLoopbackPort()}";
+        Environment.SetEnvironmentVariable("PITCHRADAR_LICENSE_URL", ActivationUrl);
+    }
+
+    /// <summary>A loopback port that nothing listens on at the moment.</summary>
+    internal static int FreeLoopbackPort()
+    {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        ActivationUrl = $"http://127.0.0.1:{port}";
-        Environment.SetEnvironmentVariable("PITCHRADAR_LICENSE_URL", ActivationUrl);
+        return port;
     }
 }
