@@ -42,7 +42,7 @@ internal static class BuildInfo
     /// </summary>
     public static void StartLoading() => System.Threading.Tasks.Task.Run(static () => info.Value);
 
-    public static object Build => new lk<string, string>(Version, Hash);
+    public static object Build => new BuildStamp(Version, Hash);
     public static string Version => info.Value.Version;
     public static string Hash => info.Value.Hash;
 }

@@ -222,7 +222,7 @@ public sealed class ConnectivityMonitor : IDisposable
         var recent = Recent(s).ToList();
         var ok = recent.Where(r => r.Ms.HasValue).Select(r => r.Ms!.Value).ToList();
         int total = recent.Count;
-        return new ReportRow<string, string, string, string?, int, int, double, double?, long?, long?, bool>(
+        return new ReportRow(
             s.Name,
             s.Kind,
             s.Description,

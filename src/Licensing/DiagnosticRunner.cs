@@ -57,7 +57,7 @@ namespace Licensing {
                 return null;
             });
             report.Record(Resources.Messages.ValueBoxCheckName(), () => {
-                if (!(JsonSerializer.Serialize(new ValueBox<int>(3), JsonOptions.Options) == Resources.Messages.ValueBoxExpectedJson())) return Resources.Messages.SerializedFormMismatch();
+                if (!(JsonSerializer.Serialize(new ValueBox(3), JsonOptions.Options) == Resources.Messages.ValueBoxExpectedJson())) return Resources.Messages.SerializedFormMismatch();
                 return null;
             });
             report.Record(Resources.Messages.SpeedTestResultCheckName(), () => CheckKeys<SpeedTestResult>(Resources.Messages.SpeedTestResultKeys()));
@@ -86,7 +86,7 @@ namespace Licensing {
 
             // The report is built from the fields after all checks have run, so Passed reflects
             // every check.
-            var record = new ReportRecord<bool, string?, List<object>>(report.Passed, report.LicenseSummary, report.Results);
+            var record = new ReportRecord(report.Passed, report.LicenseSummary, report.Results);
             File.WriteAllText(outputPath, JsonSerializer.Serialize(record, new JsonSerializerOptions(JsonOptions.Options) { WriteIndented = true }));
             return report.Passed ? 0 : 1;
         }
@@ -137,7 +137,7 @@ namespace Licensing {
                 // One failed check clears Passed for good; the later checks still run and are
                 // recorded.
                 Passed &= error == null;
-                Results.Add(new CheckResult<string, bool, string?>(name, error == null, error));
+                Results.Add(new CheckResult(name, error == null, error));
             }
 
             public string? BuildLicenseSummary() {

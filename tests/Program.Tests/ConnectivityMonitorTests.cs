@@ -1,6 +1,5 @@
 using Licensing;
 using Licensing.Resources;
-using HostRow = Licensing.ReportRow<string, string, string, string?, int, int, double, double?, long?, long?, bool>;
 
 namespace Program.Tests;
 
@@ -14,7 +13,7 @@ public class ConnectivityMonitorTests
         monitor.StartProbing("127.0.0.1");
         await Task.Delay(3500);
 
-        var rows = monitor.SnapshotAll().Cast<HostRow>().ToList();
+        var rows = monitor.SnapshotAll().Cast<ReportRow>().ToList();
         var internet = rows.Single(r => r.Name == Messages.InternetName());
         Assert.Equal("127.0.0.1", internet.Address);
         Assert.True(internet.Received >= 2);
