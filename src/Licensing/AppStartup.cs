@@ -8,7 +8,7 @@ internal static class AppStartup
     /// Sets up WinForms before the first window and starts reading the build info in the
     /// background.
     /// </summary>
-    public static void abm()
+    public static void Initialize()
     {
         Application.SetHighDpiMode(HighDpiMode.SystemAware);
         Application.EnableVisualStyles();

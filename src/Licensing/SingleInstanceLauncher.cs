@@ -43,8 +43,8 @@ internal static class SingleInstanceLauncher
 				}
 				try
 				{
-					using EventWaitHandle EventWaitHandle = EventWaitHandle.OpenExisting(Resources.Messages.aq());
-					EventWaitHandle.Set();
+					using EventWaitHandle showSignal = EventWaitHandle.OpenExisting(Resources.Messages.aq());
+					showSignal.Set();
 				}
 				catch
 				{
@@ -53,7 +53,7 @@ internal static class SingleInstanceLauncher
 				}
 				return 0;
 			}
-			AppStartup.abm();
+			AppStartup.Initialize();
 			Application.Run(new MainForm(startupLogs, args.Contains(Resources.Messages.bO(), StringComparer.OrdinalIgnoreCase)));
 			return 0;
 		}
