@@ -121,7 +121,7 @@ internal sealed class MainForm : Form
             minuteStart = now;
             _ = LicenseManager.ValidateOnlineAsync();
             if (sniffer.ActiveDevice != null && !LicenseGuard.IsAllowed())
-                sniffer.StopCapture2();
+                sniffer.Stop();
         }
 
         var status = LicenseManager.Current;

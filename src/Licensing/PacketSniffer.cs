@@ -10,7 +10,7 @@ namespace Licensing;
 
 /// <summary>
 /// Per-packet capture for the unified ping view. Wraps SharpPcap on a promiscuous
-/// interface with a 100 ms read timeout. Emits (ip, isIncoming, rttMs, ts) for every
+/// interface with a 100 ms read timeout. Emits (ip, isIncoming, timestampMs, ts) for every
 /// packet to or from the watched address, except packets whose peer is a private or
 /// local address.
 /// </summary>
@@ -54,7 +54,7 @@ public sealed class PacketSniffer : IDisposable
     /// </summary>
     public bool Start(string deviceId, IPAddress target)
     {
-        StopCapture2();
+        Stop();
         try
         {
             // Matching is on the raw adapter name, the Id returned by ListDevices, not on the
@@ -63,7 +63,7 @@ public sealed class PacketSniffer : IDisposable
             if (dev == null) { LastError = Messages.Iw(); return false; }
             dev.Open(DeviceModes.Promiscuous, 100);
             // The handle is stored as soon as the device is open, so a failed filter or start
-            // leaves it for StopCapture2 to close; a failed open leaves nothing to close.
+            // leaves it for Stop to close; a failed open leaves nothing to close.
             _handle        = dev;
             // The target is set before the handler is attached, so the first arriving packet
             // already has an address to compare against.
@@ -75,7 +75,7 @@ public sealed class PacketSniffer : IDisposable
             LastError      = null;
             return true;
         }
-        catch (Exception e) { LastError = e.Message; StopCapture2(); return false; }
+        catch (Exception e) { LastError = e.Message; Stop(); return false; }
     }
 
     private void OnArrival(object sender, PacketCapture e)
@@ -106,14 +106,14 @@ public sealed class PacketSniffer : IDisposable
 
             var tv = raw.Timeval;
             // Capture timestamp in milliseconds, e.g. 12 s plus 345678 µs gives 12345.678.
-            double rtt = tv.Seconds * 1000.0 + tv.MicroSeconds / 1000.0;
+            double timestampMs = tv.Seconds * 1000.0 + tv.MicroSeconds / 1000.0;
             LastPacket = DateTime.Now;
-            Packet?.Invoke(ip, incoming, rtt, tv.Date.ToLocalTime());
+            Packet?.Invoke(ip, incoming, timestampMs, tv.Date.ToLocalTime());
         }
         catch { /* malformed packet — skip */ }
     }
 
-    public void StopCapture2()
+    public void Stop()
     {
         // The handle is cleared before teardown, so a repeated call or Dispose finds nothing left
         // to close.
@@ -131,5 +131,5 @@ public sealed class PacketSniffer : IDisposable
         catch { /* device may already be gone (adapter unplugged, etc.) — ignore */ }
     }
 
-    public void Dispose() => StopCapture2();
+    public void Dispose() => Stop();
 }
