@@ -8,9 +8,8 @@ namespace Licensing;
 /// </summary>
 public sealed class LinkMonitor
 {
-    public string Id => _id;
+    public string Id { get; }
     private readonly object _lock = new();
-    private readonly string _id;
     private readonly Dictionary<IPAddress, RemoteHistory> _remotes = new();
     private readonly List<EventEntry> _events = new();
     private readonly Func<IPAddress, Task<IpLookupResult>> _lookup;
@@ -18,17 +17,15 @@ public sealed class LinkMonitor
     private IPAddress? _candidate;
     private int _candidateRun;
     private int _quietRun;
-    private int _quietRun2;
+    private int _belowHalfRun;
     private DateTime? _quietStart;
     private IPAddress? _lastEnded;
     private DateTime _lastEndedAt;
-    private Action<SpeedTestResult>? _matchEnded;
-    public event Action<SpeedTestResult>? MatchEnded { add => _matchEnded += value; remove => _matchEnded -= value; }
+    public event Action<SpeedTestResult>? MatchEnded;
 
-    public int PeakThresholdMs { get => _peakThresholdMs; set => _peakThresholdMs = value; }
+    public int PeakThresholdMs { get; set; } = 50;
 
-    private int _peakThresholdMs = 50;
-    private const int BaselineMinSeconds = 20;
+    private const int ActiveMinRxRate = 20;
     private const int MatchConfirmRun = 3;
     private const int RunEnded = 3;
     private const int RunDropped = 8;
@@ -43,14 +40,14 @@ public sealed class LinkMonitor
 
     public LinkMonitor(string id, Func<IPAddress, Task<IpLookupResult>> lookup)
     {
-        _id = id;
+        Id = id;
         _lookup = lookup;
     }
 
     /// <summary>
     /// Whole seconds since DateTime ticks began; used as the key for the per-second count buckets.
     /// </summary>
-    private static long Now(DateTime t) => t.Ticks / TimeSpan.TicksPerSecond;
+    private static long SecondOf(DateTime t) => t.Ticks / TimeSpan.TicksPerSecond;
 
     public void RecordEvent(string level, string text, DateTime? at = null, string? side = null)
     {
@@ -68,36 +65,36 @@ public sealed class LinkMonitor
     public IPAddress? CurrentServer { get { lock (_lock) return _current?.Location?.Kind == Resources.Messages.bV() ? _current.Remote : null; } }
     public bool CurrentIsP2P { get { lock (_lock) return _current?.IsP2P ?? false; } }
 
-    public void RecordSample(IPAddress remote, bool isClientSend, double roundTripMs, DateTime at)
+    public void RecordSample(IPAddress remote, bool incoming, double timestampMs, DateTime at)
     {
         lock (_lock)
         {
             if (!_remotes.TryGetValue(remote, out var s)) _remotes[remote] = s = new RemoteHistory();
             s.LastSeen = at;
-            long sec = Now(at);
-            // Samples with isClientSend set are counted in RxCounts and all others in TxCounts.
+            long sec = SecondOf(at);
+            // Incoming samples are counted in RxCounts and all others in TxCounts.
             // Mean3, Active and ScanRun read the buckets with this mapping.
-            var bucket = isClientSend ? s.RxCounts : s.TxCounts;
-            bucket[sec] = (bucket.GetValueOrDefault(sec)) + 1;
+            var bucket = incoming ? s.RxCounts : s.TxCounts;
+            bucket[sec] = bucket.GetValueOrDefault(sec) + 1;
 
             var c = _current;
             if (c is null || !c.Remote.Equals(remote)) return;
             if (at > c.LastRxAt) c.LastRxAt = at;
             // Spikes are only recorded after the session's first second, so a gap measured against
             // the period before the session does not count.
-            bool ended = (at - c.StartedAt).TotalSeconds > 1;
-            if (isClientSend)
+            bool pastFirstSecond = (at - c.StartedAt).TotalSeconds > 1;
+            if (incoming)
             {
                 c.RxSamples++;
                 if (c.PrevRxTime >= 0)
                 {
-                    double d = roundTripMs - c.PrevRxTime;
+                    double d = timestampMs - c.PrevRxTime;
                     // A negative difference means a sample arrived out of order. It is dropped,
                     // but the previous time is still moved forward below.
                     if (d >= 0)
                     {
                         c.RxIntervals.Add(d);
-                        if (d >= PeakThresholdMs && ended)
+                        if (d >= PeakThresholdMs && pastFirstSecond)
                         {
                             c.RxPeaks.Add((at, d));
                             // At most one moment per second, so a burst of spikes yields a single
@@ -115,21 +112,21 @@ public sealed class LinkMonitor
                         }
                     }
                 }
-                c.PrevRxTime = roundTripMs;
+                c.PrevRxTime = timestampMs;
             }
             else
             {
                 c.TxSamples++;
                 if (c.PrevTxTime >= 0)
                 {
-                    double d = roundTripMs - c.PrevTxTime;
+                    double d = timestampMs - c.PrevTxTime;
                     if (d >= 0)
                     {
                         c.TxIntervals.Add(d);
-                        if (d >= PeakThresholdMs && ended) c.TxPeaks.Add(at);
+                        if (d >= PeakThresholdMs && pastFirstSecond) c.TxPeaks.Add(at);
                     }
                 }
-                c.PrevTxTime = roundTripMs;
+                c.PrevTxTime = timestampMs;
             }
         }
     }
@@ -155,7 +152,7 @@ public sealed class LinkMonitor
     {
         double recent = Mean3(s, t);
         double up = Mean3(s, t, true);
-        return recent >= BaselineMinSeconds && up >= 10 && recent <= up * 3 && up <= recent * 3;
+        return recent >= ActiveMinRxRate && up >= 10 && recent <= up * 3 && up <= recent * 3;
     }
 
     /// <summary>主机对端判定与一致性突发判定。</summary>
@@ -165,7 +162,7 @@ public sealed class LinkMonitor
         ActiveSession? started = null;
         lock (_lock)
         {
-            long nowSec = Now(at);
+            long nowSec = SecondOf(at);
             IPAddress? best = null;
             double bestRecent = 0;
             foreach (var (ip, s) in _remotes)
@@ -194,7 +191,7 @@ public sealed class LinkMonitor
                             // Mean3 treats as complete.
                             _current = new ActiveSession { Remote = best, StartedAt = at.AddSeconds(-5), LastScanned = nowSec - 3 };
                             started = _current;
-                            _quietRun = 0; _quietRun2 = 0; _quietStart = null;
+                            _quietRun = 0; _belowHalfRun = 0; _quietStart = null;
                         }
                 }
                 else { _candidate = null; _candidateRun = 0; }
@@ -211,26 +208,26 @@ public sealed class LinkMonitor
                 // time.
                 if (refBase >= 30 && recentCur < refBase * 0.5)
                 {
-                    _quietRun2++;
+                    _belowHalfRun++;
                     _quietStart ??= at.AddSeconds(-5);
                 }
-                else { _quietRun2 = 0; _quietStart = null; }
+                else { _belowHalfRun = 0; _quietStart = null; }
                 // A session older than 60 s whose median stays under 30 packets/s ends here.
                 // Finish then discards it as noise.
                 bool droppedQuick = refBase > 0 && refBase < 30 && (at - _current.StartedAt).TotalSeconds > 60;
 
-                if (_quietRun >= RunDropped || _quietRun2 >= RunQuietComeback || droppedQuick)
+                if (_quietRun >= RunDropped || _belowHalfRun >= RunQuietComeback || droppedQuick)
                 {
                     // A quiet-drop end uses when the quiet began. A dropped session ends at its
                     // last received sample, or 11 s before now if it never received one.
                     var end = _quietRun < RunDropped ? (_quietStart ?? at) :
                         _current.LastRxAt == default ? at.AddSeconds(-(RunEnded + 8)) : _current.LastRxAt;
-                    if (_quietRun2 >= RunQuietComeback && !droppedQuick)
+                    if (_belowHalfRun >= RunQuietComeback && !droppedQuick)
                         AddEventNoLock("信息", $"静息恢复（基线 {refBase} 包 / 秒，近 3 秒仅 {recentCur:F1} 包 / 秒，静息连续超过 15 秒），已结束本次突发", at);
                     ended = SummarizeMatch(_current, end);
                     _lastEnded = _current.Remote; _lastEndedAt = at;
                     _current = null; _candidate = null; _candidateRun = 0;
-                    _quietRun2 = 0; _quietStart = null;
+                    _belowHalfRun = 0; _quietStart = null;
                 }
                 else if (cs is not null) ScanRun(_current, cs, nowSec);
             }
@@ -266,7 +263,7 @@ public sealed class LinkMonitor
             RecordEvent("信息", $"静息恢复（基线 {m.RxRate:F1} 包 / 秒），按噪声处理");
             return;
         }
-        _matchEnded?.Invoke(m);
+        MatchEnded?.Invoke(m);
     }
 
     private async Task LookupLocation(ActiveSession session)
@@ -311,7 +308,7 @@ public sealed class LinkMonitor
     {
         long upTo = nowSec - 3;
         // The first 15 seconds of a session are never scanned, so the baseline settles first.
-        long from = Now(m.StartedAt) + 15;
+        long from = SecondOf(m.StartedAt) + 15;
         int baseline = BaselineAt(m, s, upTo);
         // Under 10 packets/s, or with fewer than 10 seconds of history, nothing is judged. The
         // cursor still moves on so those seconds are not scanned later.
@@ -334,7 +331,7 @@ public sealed class LinkMonitor
                 long endSec = m.LowRun[^1].Sec + 1;
                 // A low run counts as a stall only if a receive spike falls within it or the
                 // second after it. Otherwise it is only logged.
-                bool hasPeak = m.RxPeaks.Any(p => Now(p.At) >= startSec && Now(p.At) <= endSec);
+                bool hasPeak = m.RxPeaks.Any(p => SecondOf(p.At) >= startSec && SecondOf(p.At) <= endSec);
                 var start = new DateTime(startSec * TimeSpan.TicksPerSecond);
                 if (hasPeak)
                 {
@@ -366,7 +363,7 @@ public sealed class LinkMonitor
     /// </summary>
     private static int BaselineAt(ActiveSession m, RemoteHistory s, long lastSec)
     {
-        var counts = s.RxCounts.Where(kv => kv.Key >= Now(m.StartedAt) && kv.Key <= lastSec).Select(kv => kv.Value).OrderBy(v => v).ToList();
+        var counts = s.RxCounts.Where(kv => kv.Key >= SecondOf(m.StartedAt) && kv.Key <= lastSec).Select(kv => kv.Value).OrderBy(v => v).ToList();
         // Callers treat 0 as no baseline yet.
         return counts.Count >= 10 ? counts[counts.Count / 2] : 0;
     }
@@ -379,8 +376,8 @@ public sealed class LinkMonitor
             // A session that never received a sample is discarded without a report.
             if (_current is { RxSamples: > 0 } m)
                 report = SummarizeMatch(m, m.LastRxAt == default ? at : m.LastRxAt);
-            (_current, _candidate) = ((ActiveSession?)null, (IPAddress?)null);
-            (_candidateRun, _quietRun) = (0, 0);
+            _current = null; _candidate = null;
+            _candidateRun = 0; _quietRun = 0;
             _remotes.Clear();
         }
         Finish(report);
@@ -475,7 +472,7 @@ public sealed class LinkMonitor
             big <= 0 ? $"{m.LowSecondSet.Count}{Resources.Messages.df()}" :
             big != 1 ? $"{big}{Resources.Messages.dG()}" : Resources.Messages.dg();
         double seconds = (end - m.StartedAt).TotalSeconds;
-        var rec = new SpeedTestResult
+        return new SpeedTestResult
         {
             Start = m.StartedAt, End = end, Device = Id,
             Remote = m.IsP2P ? "对端" : m.Remote.ToString(),
@@ -493,14 +490,13 @@ public sealed class LinkMonitor
             Result = result,
             Moments = m.SessionMoments.Count == 0 ? null : m.SessionMoments.ToList()
         };
-        return rec;
     }
 
     public object Snapshot(DateTime at)
     {
         lock (_lock)
         {
-            long nowSec = Now(at);
+            long nowSec = SecondOf(at);
             var sparks = new int[60];
             RemoteHistory? cs = null;
             if (_current is not null) _remotes.TryGetValue(_current.Remote, out cs);
