@@ -62,7 +62,7 @@ public sealed class ConnectivityMonitor : IDisposable
         }
     }
 
-    public void SetHostAddress(IPAddress? address, string? name)
+    public void SetDnsServer(IPAddress? address, string? name)
     {
         lock (sync)
         {

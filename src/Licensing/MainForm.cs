@@ -38,7 +38,7 @@ internal sealed class MainForm : Form
         link.MatchEnded += OnMatchEnded;
         sniffer.Packet += link.RecordSample;
         connectivity.StartProbing(settings.ReferenceHost);
-        connectivity.SetHostAddress(SpeedTester.GetGatewayAddresses().FirstOrDefault(), null);
+        connectivity.SetDnsServer(SpeedTester.GetDnsServers().FirstOrDefault(), null);
         if (settings.WatchPs5 && settings.CaptureDevice is { } device && settings.Ps5Ip is { } console
             && LicenseManager.Current.Features.Ps5 && LicenseGuard.IsAllowed())
             sniffer.Start(device, IPAddress.Parse(console));

@@ -366,7 +366,7 @@ public sealed class SpeedTester
         }
     }
 
-    public static List<IPAddress> GetGatewayAddresses()
+    public static List<IPAddress> GetDnsServers()
     {
         // Only interfaces that are up, not loopback, and have a non-zero IPv4 gateway are used,
         // and the IPv4 DNS servers configured on them are returned, not the gateway addresses.
@@ -389,7 +389,7 @@ public sealed class SpeedTester
     {
         // The first configured DNS server is treated as the current one. If it matches a public
         // server, that server's name is used and it is not probed twice.
-        IPAddress localAddress = GetGatewayAddresses().FirstOrDefault();
+        IPAddress localAddress = GetDnsServers().FirstOrDefault();
         List<(string Name, IPAddress Address, bool Current)> targets = new List<(string, IPAddress, bool)>();
         if (localAddress != null)
         {
