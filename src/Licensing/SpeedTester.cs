@@ -24,75 +24,15 @@ public sealed class SpeedTester
 
     private readonly object syncRoot = new object();
 
-    private bool running;
+    public bool Running { get; private set; }
 
-    private string phase = StringTable.By();
+    public string Phase { get; private set; } = StringTable.By();
 
-    private int percent;
+    public int Percent { get; private set; }
 
-    private TestResult last;
+    public TestResult Last { get; private set; }
 
-    private DateTime? startedAt;
-
-    public bool Running
-    {
-        get
-        {
-            return running;
-        }
-        private set
-        {
-            running = value;
-        }
-    }
-
-    public string Phase
-    {
-        get
-        {
-            return phase;
-        }
-        private set
-        {
-            phase = value;
-        }
-    }
-
-    public int Percent
-    {
-        get
-        {
-            return percent;
-        }
-        private set
-        {
-            percent = value;
-        }
-    }
-
-    public TestResult Last
-    {
-        get
-        {
-            return last;
-        }
-        private set
-        {
-            last = value;
-        }
-    }
-
-    public DateTime? StartedAt
-    {
-        get
-        {
-            return startedAt;
-        }
-        private set
-        {
-            startedAt = value;
-        }
-    }
+    public DateTime? StartedAt { get; private set; }
 
     static SpeedTester()
     {
@@ -219,28 +159,28 @@ public sealed class SpeedTester
         List<double> idleReplies = (from v in idlePings
             where v.HasValue
             select (double)v.Value).ToList();
-        result.IdlePingMs = ((idleReplies.Count != 0) ? new double?(Math.Round(Median(idleReplies), 1)) : ((double?)null));
+        result.IdlePingMs = idleReplies.Count != 0 ? Math.Round(Median(idleReplies), 1) : null;
         // Jitter is the mean absolute difference between consecutive successful replies; three
         // replies are needed. Example: 10, 14, 11 gives (4+3)/2 = 3.5 ms.
-        result.JitterMs = ((idleReplies.Count >= 3) ? new double?(Math.Round(idleReplies.Zip(idleReplies.Skip(1), (a, b) => Math.Abs(a - b)).Average(), 1)) : ((double?)null));
+        result.JitterMs = idleReplies.Count >= 3 ? Math.Round(idleReplies.Zip(idleReplies.Skip(1), (a, b) => Math.Abs(a - b)).Average(), 1) : null;
         // Loss counts both timeouts and PingException entries against every probe sent.
-        result.LossPct = ((idlePings.Count == 0) ? 0.0 : Math.Round(100.0 * (double)idlePings.Count(v => !v.HasValue) / (double)idlePings.Count, 1));
+        result.LossPct = idlePings.Count == 0 ? 0.0 : Math.Round(100.0 * idlePings.Count(v => !v.HasValue) / idlePings.Count, 1);
         SetPhase(StringTable.LK(), 25);
         // Pings run alongside the load so latency under load can be measured; the ping task is
         // awaited only after the throughput call finishes.
         Task<List<long?>> downloadPingsTask = PingSeriesAsync(target, TimeSpan.FromSeconds(8L), token);
         result.DownMbps = await MeasureThroughputAsync(download: true, TimeSpan.FromSeconds(8L), token);
         List<long?> downloadPings = await downloadPingsTask;
-        List<double> downloadReplies = downloadPings.Where((long? b) => b.HasValue).Select((long? b) => (double)b.Value).ToList();
+        List<double> downloadReplies = downloadPings.Where(b => b.HasValue).Select(b => (double)b.Value).ToList();
         SetPhase(StringTable.Lk(), 55);
         Task<List<long?>> uploadPingsTask = PingSeriesAsync(target, TimeSpan.FromSeconds(6L), token);
         result.UpMbps = await MeasureThroughputAsync(download: false, TimeSpan.FromSeconds(6L), token);
         List<long?> uploadPings = await uploadPingsTask;
-        List<double> uploadReplies = uploadPings.Where((long? c) => c.HasValue).Select((long? c) => (double)c.Value).ToList();
+        List<double> uploadReplies = uploadPings.Where(c => c.HasValue).Select(c => (double)c.Value).ToList();
         // A loaded median is taken only from series with at least five replies, and the worse of
         // download and upload is reported.
-        List<double> loadedMedians = new List<double>[] { downloadReplies, uploadReplies }.Where((List<double> list) => list.Count >= 5).Select(Median).ToList();
-        result.LoadedPingMs = ((loadedMedians.Count != 0) ? new double?(Math.Round(loadedMedians.Max(), 1)) : ((double?)null));
+        List<double> loadedMedians = new List<double>[] { downloadReplies, uploadReplies }.Where(list => list.Count >= 5).Select(Median).ToList();
+        result.LoadedPingMs = loadedMedians.Count != 0 ? Math.Round(loadedMedians.Max(), 1) : null;
         SetPhase(StringTable.LL(), 80);
         result.Dns = await ProbeDnsServersCoreAsync(token);
         SetPhase(StringTable.Ll(), 98);
@@ -250,7 +190,7 @@ public sealed class SpeedTester
 
     private static double Median(List<double> values)
     {
-        List<double> list = values.OrderBy((double n) => n).ToList();
+        List<double> list = values.OrderBy(n => n).ToList();
         // An even count averages the two middle values, so [1,2,3,4] gives 2.5. An empty list
         // throws, so callers check the count first.
         if (list.Count % 2 != 1)
@@ -371,11 +311,11 @@ public sealed class SpeedTester
         // Only interfaces that are up, not loopback, and have a non-zero IPv4 gateway are used,
         // and the IPv4 DNS servers configured on them are returned, not the gateway addresses.
         return NetworkInterface.GetAllNetworkInterfaces()
-            .Where((NetworkInterface n) => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-            .Select((NetworkInterface n) => n.GetIPProperties())
-            .Where((IPInterfaceProperties p) => p.GatewayAddresses.Any((GatewayIPAddressInformation g) => g.Address.AddressFamily == AddressFamily.InterNetwork && !g.Address.Equals(IPAddress.Any)))
-            .SelectMany((IPInterfaceProperties p) => p.DnsAddresses)
-            .Where((IPAddress a) => a.AddressFamily == AddressFamily.InterNetwork)
+            .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+            .Select(n => n.GetIPProperties())
+            .Where(p => p.GatewayAddresses.Any(g => g.Address.AddressFamily == AddressFamily.InterNetwork && !g.Address.Equals(IPAddress.Any)))
+            .SelectMany(p => p.DnsAddresses)
+            .Where(a => a.AddressFamily == AddressFamily.InterNetwork)
             .Distinct()
             .ToList();
     }
@@ -389,16 +329,16 @@ public sealed class SpeedTester
     {
         // The first configured DNS server is treated as the current one. If it matches a public
         // server, that server's name is used and it is not probed twice.
-        IPAddress localAddress = GetDnsServers().FirstOrDefault();
+        IPAddress currentDns = GetDnsServers().FirstOrDefault();
         List<(string Name, IPAddress Address, bool Current)> targets = new List<(string, IPAddress, bool)>();
-        if (localAddress != null)
+        if (currentDns != null)
         {
-            string name = PublicDnsServers.FirstOrDefault(p => p.Ip == localAddress.ToString()).Name ?? (IpAddressHelper.IsPrivateOrLocal(localAddress) ? StringTable.LJ() : StringTable.Li());
-            targets.Add((name, localAddress, true));
+            string name = PublicDnsServers.FirstOrDefault(p => p.Ip == currentDns.ToString()).Name ?? (IpAddressHelper.IsPrivateOrLocal(currentDns) ? StringTable.LJ() : StringTable.Li());
+            targets.Add((name, currentDns, true));
         }
         foreach ((string name, string ip) in PublicDnsServers)
         {
-            if (localAddress == null || ip != localAddress.ToString())
+            if (currentDns == null || ip != currentDns.ToString())
             {
                 targets.Add((name, IPAddress.Parse(ip), false));
             }
@@ -426,7 +366,7 @@ public sealed class SpeedTester
                 Name = target.Name,
                 Address = target.Address.ToString(),
                 Current = target.Current,
-                MedianMs = ((latencies.Count == 0) ? ((double?)null) : new double?(Math.Round(Median(latencies), 1))),
+                MedianMs = latencies.Count == 0 ? null : Math.Round(Median(latencies), 1),
                 Fails = fails,
                 Queries = DnsTestDomains.Length
             };
@@ -523,35 +463,35 @@ public sealed class SpeedTester
         }
         else
         {
-            string text = ((!(result.IdlePingMs <= 40.0)) ? ((!(result.IdlePingMs <= 80.0)) ? StringTable.fh() : StringTable.Dz()) : StringTable.DI());
+            string pingLevel = result.IdlePingMs <= 40.0 ? StringTable.DI() : result.IdlePingMs <= 80.0 ? StringTable.Dz() : StringTable.fh();
             items.Add(new ResultItem
             {
                 Key = StringTable.IY(),
-                Level = text,
+                Level = pingLevel,
                 Title = StringTable.IZ(),
                 Value = FormatMs(result.IdlePingMs),
-                Text = ((!(text == StringTable.DI())) ? StringTable.Iz() : StringTable.iA())
+                Text = pingLevel != StringTable.DI() ? StringTable.Iz() : StringTable.iA()
             });
         }
-        string level = ((result.LossPct == 0.0) ? StringTable.DI() : ((!(result.LossPct < 3.0)) ? StringTable.fh() : StringTable.Dz()));
+        string lossLevel = result.LossPct == 0.0 ? StringTable.DI() : result.LossPct < 3.0 ? StringTable.Dz() : StringTable.fh();
         items.Add(new ResultItem
         {
             Key = StringTable.ia(),
-            Level = level,
+            Level = lossLevel,
             Title = StringTable.iB(),
             Value = $"{result.LossPct.ToString(StringTable.ib())}{StringTable.hD()}",
-            Text = ((level == StringTable.DI()) ? StringTable.ic() : StringTable.iC())
+            Text = lossLevel == StringTable.DI() ? StringTable.ic() : StringTable.iC()
         });
         if (result.JitterMs.HasValue)
         {
-            string jitterLevel = ((!(result.JitterMs <= 8.0)) ? ((!(result.JitterMs <= 20.0)) ? StringTable.fh() : StringTable.Dz()) : StringTable.DI());
+            string jitterLevel = result.JitterMs <= 8.0 ? StringTable.DI() : result.JitterMs <= 20.0 ? StringTable.Dz() : StringTable.fh();
             items.Add(new ResultItem
             {
                 Key = StringTable.iD(),
                 Level = jitterLevel,
                 Title = StringTable.id(),
                 Value = FormatMs(result.JitterMs),
-                Text = ((jitterLevel == StringTable.DI()) ? StringTable.ie() : StringTable.iE())
+                Text = jitterLevel == StringTable.DI() ? StringTable.ie() : StringTable.iE()
             });
         }
         if (result.LoadedPingMs.HasValue && result.IdlePingMs.HasValue)
@@ -559,14 +499,14 @@ public sealed class SpeedTester
             // Bufferbloat is the extra delay under load, floored at zero. Example: 25 ms idle and
             // 90 ms loaded gives 65 ms, which falls in the middle band.
             double bufferbloat = Math.Max(0.0, result.LoadedPingMs.Value - result.IdlePingMs.Value);
-            string bloatLevel = ((bufferbloat <= 30.0) ? StringTable.DI() : ((!(bufferbloat <= 100.0)) ? StringTable.fh() : StringTable.Dz()));
+            string bloatLevel = bufferbloat <= 30.0 ? StringTable.DI() : bufferbloat <= 100.0 ? StringTable.Dz() : StringTable.fh();
             items.Add(new ResultItem
             {
                 Key = StringTable.iF(),
                 Level = bloatLevel,
                 Title = StringTable.@if(),
                 Value = $"{StringTable.iG()}{bufferbloat.ToString(StringTable.Dl())}{StringTable.hf()}",
-                Text = ((bloatLevel != StringTable.DI()) ? $"{StringTable.ig()}{bufferbloat.ToString(StringTable.Dl())}{StringTable.iH()}" : StringTable.ih())
+                Text = bloatLevel != StringTable.DI() ? $"{StringTable.ig()}{bufferbloat.ToString(StringTable.Dl())}{StringTable.iH()}" : StringTable.ih()
             });
         }
         if (result.DownMbps.HasValue || result.UpMbps.HasValue)
@@ -578,8 +518,8 @@ public sealed class SpeedTester
                 // Download as a percentage of the plan. Example: 300 of 500 Mbps gives 60%, in the
                 // middle band; 80% and above is the best band, below 40% the worst.
                 double share = 100.0 * result.DownMbps.Value / planMbps.Value;
-                speedText = $"{share.ToString(StringTable.Dl())}{StringTable.ii()}{planMbps}{StringTable.iJ()}" + ((share < 40.0) ? StringTable.ij() : StringTable.By());
-                speedLevel = ((share >= 80.0) ? StringTable.DI() : ((!(share >= 40.0)) ? StringTable.fh() : StringTable.Dz()));
+                speedText = $"{share.ToString(StringTable.Dl())}{StringTable.ii()}{planMbps}{StringTable.iJ()}" + (share < 40.0 ? StringTable.ij() : StringTable.By());
+                speedLevel = share >= 80.0 ? StringTable.DI() : share >= 40.0 ? StringTable.Dz() : StringTable.fh();
             }
             items.Add(new ResultItem
             {
@@ -590,36 +530,36 @@ public sealed class SpeedTester
                 Text = speedText
             });
         }
-        DnsServer current = result.Dns.FirstOrDefault((DnsServer d) => d.Current);
+        DnsServer current = result.Dns.FirstOrDefault(d => d.Current);
         // Alternatives must not be the current server, must have a median, and may have failed at
         // most one query.
-        DnsServer best = result.Dns.Where((DnsServer d) => !d.Current && d.MedianMs.HasValue && d.Fails <= 1).OrderBy((DnsServer d) => d.MedianMs).FirstOrDefault();
+        DnsServer best = result.Dns.Where(d => !d.Current && d.MedianMs.HasValue && d.Fails <= 1).OrderBy(d => d.MedianMs).FirstOrDefault();
         if (current != null)
         {
-            bool flag = !current.MedianMs.HasValue || current.Fails >= 2;
+            bool dnsWarning = !current.MedianMs.HasValue || current.Fails >= 2;
             // A switch is suggested only if the current server is both more than 40 ms slower than
             // the best alternative and above 60 ms in absolute terms; a failing current server is
             // flagged without any comparison.
-            if (!flag && best != null && current.MedianMs > best.MedianMs + 40.0 && current.MedianMs > 60.0)
+            if (!dnsWarning && best != null && current.MedianMs > best.MedianMs + 40.0 && current.MedianMs > 60.0)
             {
-                flag = true;
+                dnsWarning = true;
             }
             items.Add(new ResultItem
             {
                 Key = StringTable.cn(),
-                Level = ((!flag) ? StringTable.DI() : StringTable.Dz()),
+                Level = dnsWarning ? StringTable.Dz() : StringTable.DI(),
                 Title = StringTable.iM(),
-                Value = ((!current.MedianMs.HasValue) ? StringTable.iN() : ($"{current.MedianMs.Value.ToString(StringTable.Dl())}{StringTable.hf()}" + ((current.Fails > 0) ? $"{StringTable.Ds()}{current.Fails}{StringTable.im()}" : StringTable.By()))),
-                Text = ((!flag || best == null) ? StringTable.@in() : $"{StringTable.iO()}{best.Name}{StringTable.Hm()}{best.Address}{StringTable.io()}{best.MedianMs.Value.ToString(StringTable.Dl())}{StringTable.iP()}")
+                Value = !current.MedianMs.HasValue ? StringTable.iN() : $"{current.MedianMs.Value.ToString(StringTable.Dl())}{StringTable.hf()}" + (current.Fails > 0 ? $"{StringTable.Ds()}{current.Fails}{StringTable.im()}" : StringTable.By()),
+                Text = !dnsWarning || best == null ? StringTable.@in() : $"{StringTable.iO()}{best.Name}{StringTable.Hm()}{best.Address}{StringTable.io()}{best.MedianMs.Value.ToString(StringTable.Dl())}{StringTable.iP()}"
             });
         }
-        bool anyCritical = items.Any((ResultItem x) => x.Level == StringTable.fh());
-        bool anyWarning = items.Any((ResultItem x) => x.Level == StringTable.Dz());
-        result.Level = (anyCritical ? StringTable.fh() : (anyWarning ? StringTable.Dz() : StringTable.DI()));
-        result.Title = (anyCritical ? StringTable.iq() : (anyWarning ? StringTable.iQ() : StringTable.ip()));
+        bool anyCritical = items.Any(x => x.Level == StringTable.fh());
+        bool anyWarning = items.Any(x => x.Level == StringTable.Dz());
+        result.Level = anyCritical ? StringTable.fh() : anyWarning ? StringTable.Dz() : StringTable.DI();
+        result.Title = anyCritical ? StringTable.iq() : anyWarning ? StringTable.iQ() : StringTable.ip();
         // The overall text comes from the first item at the worst level present, so the order
         // items are added sets which message is shown.
-        ResultItem worst = (items.FirstOrDefault((ResultItem x) => x.Level == StringTable.fh()) ?? items.FirstOrDefault((ResultItem x) => x.Level == StringTable.Dz()));
+        ResultItem worst = items.FirstOrDefault(x => x.Level == StringTable.fh()) ?? items.FirstOrDefault(x => x.Level == StringTable.Dz());
         result.Text = worst?.Text ?? StringTable.iR();
     }
 
