@@ -10,7 +10,7 @@ using System.Security.Cryptography;
 
 using System.Text.Json;
 
-using Geo = App.Data.StringTable;
+using App.Data;
 
 public static class UpdateDownloader
 
@@ -23,8 +23,8 @@ public static class UpdateDownloader
     {
         get
         {
-            var currentDir = Path.GetDirectoryName(Environment.ProcessPath)??Geo.By();
-            var installDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), Geo.aj());
+            var currentDir = Path.GetDirectoryName(Environment.ProcessPath)??StringTable.By();
+            var installDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), StringTable.aj());
             // Both paths are normalized and compared case-insensitively without a trailing
             // backslash, so an update runs only from the install directory.
             return string.Equals(Path.GetFullPath(currentDir).TrimEnd('\\'),
@@ -35,22 +35,22 @@ public static class UpdateDownloader
     public static async Task<string?> DownloadAsync(string version, string url, string? expectedHash, Action<int> progress)
     {
         if (!Installed)
-            return Geo.LU();
+            return StringTable.LU();
         // The download URL must start with the activation server's base, without its trailing
         // slash, plus a fixed suffix. Any other host or path is refused before a request is made.
-        if (!url.StartsWith(LicenseManager.ActivationUrl.TrimEnd('/') + Geo.Lu(), StringComparison.OrdinalIgnoreCase))
-            return Geo.LV();
-        var tempDir = Path.Combine(Path.GetTempPath(), Geo.Lv());
+        if (!url.StartsWith(LicenseManager.ActivationUrl.TrimEnd('/') + StringTable.Lu(), StringComparison.OrdinalIgnoreCase))
+            return StringTable.LV();
+        var tempDir = Path.Combine(Path.GetTempPath(), StringTable.Lv());
         Directory.CreateDirectory(tempDir);
         // Only the digits and dots of version go into the file name, so separators or other
         // characters in it cannot reach the path. An empty version still gives a file name made of
         // the prefix and extension alone.
-        var filePath = Path.Combine(tempDir, Geo.LW() + new string(version.Where(c => char.IsDigit(c) || c == '.').ToArray()) + Geo.JJ());
+        var filePath = Path.Combine(tempDir, StringTable.LW() + new string(version.Where(c => char.IsDigit(c) || c == '.').ToArray()) + StringTable.JJ());
         try
         {
             using var response = await http.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
             if (!response.IsSuccessStatusCode)
-                return Geo.Lw();
+                return StringTable.Lw();
             var total = response.Content.Headers.ContentLength??0;
             await using(var input = await response.Content.ReadAsStreamAsync())
             await using(var output = File.Create(filePath))
@@ -87,14 +87,14 @@ public static class UpdateDownloader
             if (!string.Equals(hex, expectedHash, StringComparison.OrdinalIgnoreCase))
             {
                 try { File.Delete(filePath); } catch {}
-                return Geo.LX();
+                return StringTable.LX();
             }
-            Process.Start(new ProcessStartInfo(filePath, Geo.Lx()){UseShellExecute = false, WorkingDirectory = tempDir});
+            Process.Start(new ProcessStartInfo(filePath, StringTable.Lx()){UseShellExecute = false, WorkingDirectory = tempDir});
             return null;
         }
         catch(Exception ex) when(ex is HttpRequestException || ex is TaskCanceledException || ex is IOException || ex is System.ComponentModel.Win32Exception)
         {
-            return Geo.Lw();
+            return StringTable.Lw();
         }
     }
 }
@@ -111,7 +111,7 @@ internal static class EmbeddedFiles
         var result = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
         foreach (var name in assembly.GetManifestResourceNames())
         {
-            if (!name.StartsWith(Geo.Jj(), StringComparison.Ordinal))
+            if (!name.StartsWith(StringTable.Jj(), StringComparison.Ordinal))
                 continue;
             using var stream = assembly.GetManifestResourceStream(name);
             if(stream==null)continue;
@@ -142,22 +142,22 @@ internal static class EmbeddedFiles
     {
         // The query and fragment are removed, and leading slashes are trimmed. An empty result
         // maps to a default file.
-        path = (path ?? Geo.By()).Split('?', '#')[0].TrimStart('/');
+        path = (path ?? StringTable.By()).Split('?', '#')[0].TrimStart('/');
         if (path.Length == 0)
-            path = Geo.JK();
+            path = StringTable.JK();
         return files.TryGetValue(path, out var data) ? data : null;
     }
 
     public static string GetContentType(string path)
     {
         var extension = Path.GetExtension(path.Split('?', '#')[0]).ToLowerInvariant();
-        if (extension == Geo.JL()) return Geo.HC();
-        if (extension == Geo.Hb()) return Geo.Hc();
-        if (extension == Geo.Jl()) return Geo.Jm();
-        if (extension == Geo.JM()) return Geo.Jn();
-        if (extension == Geo.HB()) return Geo.HD();
-        if (extension == Geo.an()) return Geo.JN();
-        if (extension == Geo.Jk()) return Geo.Ha();
-        return Geo.JO();
+        if (extension == StringTable.JL()) return StringTable.HC();
+        if (extension == StringTable.Hb()) return StringTable.Hc();
+        if (extension == StringTable.Jl()) return StringTable.Jm();
+        if (extension == StringTable.JM()) return StringTable.Jn();
+        if (extension == StringTable.HB()) return StringTable.HD();
+        if (extension == StringTable.an()) return StringTable.JN();
+        if (extension == StringTable.Jk()) return StringTable.Ha();
+        return StringTable.JO();
     }
 }
