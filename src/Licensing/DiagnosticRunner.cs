@@ -34,13 +34,13 @@ namespace Licensing {
             });
             report.Record(Resources.Messages.BuildInfoCheckName(), () => {
                 // The hash must be exactly 64 characters and the version must be non-empty.
-                if (!((BuildInfo.Hash.Length == 64 && BuildInfo.Version.Length > 0))) return Resources.Messages.BuildInfoIncomplete();
+                if (!(BuildInfo.Hash.Length == 64 && BuildInfo.Version.Length > 0)) return Resources.Messages.BuildInfoIncomplete();
                 return null;
             });
             report.Record(Resources.Messages.EmbeddedFilesCheckName(), () => {
                 foreach (string name in new[] { Resources.Messages.EmbeddedAsset1(), Resources.Messages.EmbeddedAsset2(), Resources.Messages.EmbeddedAsset3(), Resources.Messages.EmbeddedAsset4(), Resources.Messages.EmbeddedAsset5(), Resources.Messages.EmbeddedAsset6(), Resources.Messages.EmbeddedAsset7() }) {
                     byte[]? bytes = EmbeddedFiles.GetBytes(name);
-                    if (!((bytes != null && bytes.Length > 0))) return Resources.Messages.EmbeddedFileMissing() + name;
+                    if (!(bytes != null && bytes.Length > 0)) return Resources.Messages.EmbeddedFileMissing() + name;
                 }
                 return null;
             });
@@ -57,7 +57,7 @@ namespace Licensing {
                 return null;
             });
             report.Record(Resources.Messages.ValueBoxCheckName(), () => {
-                if (!(JsonSerializer.Serialize(new ValueBox(3), JsonOptions.Options) == Resources.Messages.ValueBoxExpectedJson())) return Resources.Messages.SerializedFormMismatch();
+                if (JsonSerializer.Serialize(new ValueBox(3), JsonOptions.Options) != Resources.Messages.ValueBoxExpectedJson()) return Resources.Messages.SerializedFormMismatch();
                 return null;
             });
             report.Record(Resources.Messages.SpeedTestResultCheckName(), () => CheckKeys<SpeedTestResult>(Resources.Messages.SpeedTestResultKeys()));
@@ -213,7 +213,7 @@ namespace Licensing {
                 // The first call has no previous totals, so Cpu stays at its old value (0
                 // initially). Kernel time includes idle time, so busy = total - idle delta. For
                 // example, kernel+user delta 1000 with idle delta 250 gives 75.
-                if (_lastKernel != 0 && total > 0) Cpu = Math.Round(100.0 * (total - (idle - _lastIdle)) / (double)total);
+                if (_lastKernel != 0 && total > 0) Cpu = Math.Round(100.0 * (total - (idle - _lastIdle)) / total);
                 _lastIdle = idle; _lastKernel = kernel; _lastUser = user;
                 // A sample is queued even when Cpu was not recomputed, so the first sample after
                 // construction records 0. Only the newest 120 samples are kept, and the lock
@@ -282,7 +282,7 @@ namespace Licensing {
             // only seeds _processTimes and Top is left unchanged.
             double elapsedMs = (now - _lastProcessSample).TotalMilliseconds;
             var current = new Dictionary<int, (TimeSpan, string)>();
-            var samples = new List<(string, double)>();
+            var samples = new List<(string Name, double Percent)>();
             foreach (var (pid, name, time) in EnumerateProcesses()) {
                 if (pid == 0) continue;
                 current[pid] = (time, name);
@@ -301,7 +301,7 @@ namespace Licensing {
             foreach (var kv in current) _processTimes[kv.Key] = kv.Value;
             // Processes are grouped by display name, summed, rounded to one decimal, and only the
             // top five are kept.
-            if (_lastProcessSample != default) Top = samples.GroupBy(x => x.Item1).Select(g => (g.Key, Math.Round(g.Sum(x => x.Item2), 1))).OrderByDescending(x => x.Item2).Take(5).ToList();
+            if (_lastProcessSample != default) Top = samples.GroupBy(x => x.Name).Select(g => (Name: g.Key, Percent: Math.Round(g.Sum(x => x.Percent), 1))).OrderByDescending(x => x.Percent).Take(5).ToList();
             _lastProcessSample = now;
         }
         internal static string GroupProcessName(string name) {
@@ -323,9 +323,7 @@ namespace Licensing {
             for (int attempt = 0; attempt < 4; attempt++) {
                 var buffer = Marshal.AllocHGlobal(bufferSize);
                 try {
-                    int status;
-                    int needed;
-                    status = NtQuerySystemInformation(SystemProcessInformation, buffer, bufferSize, out needed);
+                    int status = NtQuerySystemInformation(SystemProcessInformation, buffer, bufferSize, out int needed);
                     // When the buffer is too small, it grows to at least double, or to the
                     // reported need plus 64 KiB of headroom because the process list can grow
                     // between calls; after four attempts an empty list is returned.
