@@ -42,7 +42,7 @@ public sealed class GatewayMonitor : IDisposable
 
     public string? Status { get; private set; } = Messages.IW();
 
-    public (double, double)? Rates { get; private set; }
+    public (double Received, double Sent)? Rates { get; private set; }
 
     public async Task RefreshAsync()
     {
@@ -130,7 +130,7 @@ public sealed class GatewayMonitor : IDisposable
         if (Rates is not { } rates) return;
         // The streak counts only consecutive readings above 5 Mbit/s measured with under 0.5
         // reported; any other reading resets it.
-        _lowRateStreak = measuredMbps > 5 && rates.Item1 < 0.5 ? _lowRateStreak + 1 : 0;
+        _lowRateStreak = measuredMbps > 5 && rates.Received < 0.5 ? _lowRateStreak + 1 : 0;
         if (_lowRateStreak >= 10)
         {
             Rates = null;

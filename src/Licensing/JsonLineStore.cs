@@ -3,30 +3,30 @@ using System.Text.Json;
 namespace Licensing;
 
 /// Append only JSONL store that can read back records from a date range.
-/// General purpose. T0 is the record type and the selector passed in gives
+/// General purpose. TRecord is the record type and the selector passed in gives
 /// the time each record is filed under.
 /// The file holds the newest 120 days.
-public sealed class JsonLineStore<T0>
+public sealed class JsonLineStore<TRecord>
 {
     /// <summary>
     /// Serializes appends, loads and prunes within this instance only, so a prune never rewrites
     /// the file during an append.
     /// </summary>
     private readonly object sync = new();
-    private readonly Func<T0, DateTime> timeSelector;
+    private readonly Func<TRecord, DateTime> timeSelector;
 
     public const int RetentionDays = 120;
 
     private readonly string filePath;
     public string FilePath => filePath;
 
-    public JsonLineStore(string fileName, Func<T0, DateTime> selector)
+    public JsonLineStore(string fileName, Func<TRecord, DateTime> selector)
     {
         filePath = Path.Combine(AppSettings.DataDir, fileName);
         timeSelector = selector;
     }
 
-    public void Append(T0 record)
+    public void Append(TRecord record)
     {
         lock (sync)
         {
@@ -38,18 +38,18 @@ public sealed class JsonLineStore<T0>
     }
 
     /// Records filed in [from, to), which is start inclusive and end exclusive.
-    public List<T0> Load(DateTime from, DateTime to)
+    public List<TRecord> Load(DateTime from, DateTime to)
     {
         lock (sync)
         {
-            List<T0> records = new();
+            List<TRecord> records = new();
             if (!File.Exists(FilePath))
                 return records;
             // Streams line by line, so the whole file is never held in memory while filtering.
             foreach (var line in File.ReadLines(FilePath))
                 try
                 {
-                    var record = JsonSerializer.Deserialize<T0>(line, JsonOptions.Options);
+                    var record = JsonSerializer.Deserialize<TRecord>(line, JsonOptions.Options);
                     if (record == null)
                         continue;
                     var time = timeSelector(record);
@@ -79,7 +79,7 @@ public sealed class JsonLineStore<T0>
             {
                 try
                 {
-                    var record = JsonSerializer.Deserialize<T0>(line, JsonOptions.Options);
+                    var record = JsonSerializer.Deserialize<TRecord>(line, JsonOptions.Options);
                     return record != null && timeSelector(record) >= cutoff;
                 }
                 catch (JsonException)
