@@ -30,72 +30,72 @@ public sealed class GeoResolver : IDisposable
 
     private async Task<IpLookupResult> LookupAsync(IPAddress ip)
     {
-        var e = new IpLookupResult();
-        (var city, var country, var db, _) = geoIp.Lookup(ip);
-        e.City = city; e.Country = country; e.Org = db;
+        var result = new IpLookupResult();
+        (var city, var country, var org, _) = geoIp.Lookup(ip);
+        result.City = city; result.Country = country; result.Org = org;
         try
         {
             var dns = Dns.GetHostEntryAsync(ip);
             // DNS is given 2 seconds; after that the hostname stays null while the lookup keeps
             // running unobserved.
-            var h = await Task.WhenAny(dns, Task.Delay(2000));
-            if (ReferenceEquals(h, dns) && dns.IsCompletedSuccessfully) e.Hostname = dns.Result.HostName;
+            var first = await Task.WhenAny(dns, Task.Delay(2000));
+            if (ReferenceEquals(first, dns) && dns.IsCompletedSuccessfully) result.Hostname = dns.Result.HostName;
         }
         catch { }
         // Online queries run only when the local database gave no organisation and the callback
         // allows network use at call time.
-        if (e.Org == null && onlineAllowed())
+        if (result.Org == null && onlineAllowed())
         {
             try
             {
-                using var d = JsonDocument.Parse(await http.GetStringAsync(Resources.Messages.jn() + ip + Resources.Messages.jO()));
-                var r = d.RootElement;
-                e.Org = r.TryGetProperty(Resources.Messages.jo(), out var o) ? o.GetString() : null;
+                using var document = JsonDocument.Parse(await http.GetStringAsync(Resources.Messages.jn() + ip + Resources.Messages.jO()));
+                var root = document.RootElement;
+                result.Org = root.TryGetProperty(Resources.Messages.jo(), out var o) ? o.GetString() : null;
                 // ??= keeps the offline city and country, using the online values only to fill
                 // gaps.
-                e.City ??= r.TryGetProperty(Resources.Messages.Ej(), out var c) ? c.GetString() : null;
-                e.Country ??= r.TryGetProperty(Resources.Messages.EK(), out var k) ? k.GetString() : null;
+                result.City ??= root.TryGetProperty(Resources.Messages.Ej(), out var c) ? c.GetString() : null;
+                result.Country ??= root.TryGetProperty(Resources.Messages.EK(), out var k) ? k.GetString() : null;
             }
             catch { }
             // The registry is the last resort, tried only if the first online service also gave no
             // organisation.
-            if (e.Org == null) await QueryRegistryAsync(ip, e);
+            if (result.Org == null) await QueryRegistryAsync(ip, result);
         }
         // Provider keys are matched as lowercase substrings of organisation and hostname together;
         // the first matching entry in table order wins.
-        var joined = (e.Org + Resources.Messages.da() + e.Hostname).ToLowerInvariant();
+        var joined = (result.Org + Resources.Messages.da() + result.Hostname).ToLowerInvariant();
         var hit = knownProviders.FirstOrDefault(c => joined.Contains(c.Key));
-        if (hit.Name != null) { e.Kind = Resources.Messages.bV(); e.Provider = hit.Name; }
-        else if (e.Org != null) { e.Kind = Resources.Messages.bv(); e.Provider = StripPrefix(e.Org); }
-        else { e.Kind = Resources.Messages.Dh(); e.Provider = e.Hostname; }
-        return e;
+        if (hit.Name != null) { result.Kind = Resources.Messages.bV(); result.Provider = hit.Name; }
+        else if (result.Org != null) { result.Kind = Resources.Messages.bv(); result.Provider = StripPrefix(result.Org); }
+        else { result.Kind = Resources.Messages.Dh(); result.Provider = result.Hostname; }
+        return result;
     }
 
-    private async Task QueryRegistryAsync(IPAddress ip, IpLookupResult e)
+    private async Task QueryRegistryAsync(IPAddress ip, IpLookupResult result)
     {
         try
         {
-            using var d = JsonDocument.Parse(await http.GetStringAsync(Resources.Messages.jl() + ip));
-            var r = d.RootElement;
-            if (e.Country == null) e.Country = r.TryGetProperty(Resources.Messages.EK(), out var c) ? c.GetString() : null;
-            string f = null;
-            if (r.TryGetProperty(Resources.Messages.jM(), out var frn))
-                foreach (var fe in frn.EnumerateArray())
+            using var document = JsonDocument.Parse(await http.GetStringAsync(Resources.Messages.jl() + ip));
+            var root = document.RootElement;
+            if (result.Country == null) result.Country = root.TryGetProperty(Resources.Messages.EK(), out var c) ? c.GetString() : null;
+            string entityName = null;
+            if (root.TryGetProperty(Resources.Messages.jM(), out var entities))
+                foreach (var entity in entities.EnumerateArray())
                 {
-                    var fl = fe.TryGetProperty(Resources.Messages.jm(), out var la) ? la.EnumerateArray().Select(static x => x.GetString()).ToList() : new();
-                    string f2 = ReadEntityName(fe);
-                    if (f2 == null) continue;
+                    var roles = entity.TryGetProperty(Resources.Messages.jm(), out var roleList) ? roleList.EnumerateArray().Select(static x => x.GetString()).ToList() : new();
+                    string name = ReadEntityName(entity);
+                    if (name == null) continue;
                     // The first named entity is the fallback; an entity carrying the preferred
                     // role replaces it and ends the search.
-                    f ??= f2;
-                    if (fl.Contains(Resources.Messages.jN()))
+                    entityName ??= name;
+                    if (roles.Contains(Resources.Messages.jN()))
                     {
-                        f = f2;
+                        entityName = name;
                         break;
                     }
                 }
             // With no named entity, the top-level name field is used instead.
-            e.Org = f ?? (r.TryGetProperty(Resources.Messages.Fb(), out var op) ? op.GetString() : null);
+            result.Org = entityName ?? (root.TryGetProperty(Resources.Messages.Fb(), out var op) ? op.GetString() : null);
         }
         catch { }
     }
