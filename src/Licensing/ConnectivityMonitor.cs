@@ -45,7 +45,7 @@ public sealed class ConnectivityMonitor : IDisposable
 
     private void OnTick(object? _)
     {
-        _ = ProbeLoop();
+        _ = ProbeRound();
     }
 
     public void SetInternetHost(string ip)
@@ -124,7 +124,7 @@ public sealed class ConnectivityMonitor : IDisposable
         }
     }
 
-    private async Task ProbeLoop()
+    private async Task ProbeRound()
     {
         // The timer fires every second even while a previous round is still awaiting pings; this
         // flag makes an overlapping tick return at once, so only one round runs at a time.
@@ -144,7 +144,7 @@ public sealed class ConnectivityMonitor : IDisposable
                     .ToArray();
 
             // All targets are pinged in parallel, so one slow host does not delay the others.
-            await Task.WhenAll(targets.Select(PingSampler));
+            await Task.WhenAll(targets.Select(PingTarget));
         }
         finally
         {
@@ -152,7 +152,7 @@ public sealed class ConnectivityMonitor : IDisposable
         }
     }
 
-    private async Task PingSampler(HostTarget target)
+    private async Task PingTarget(HostTarget target)
     {
         // The time is taken before sending, so each sample is stamped with when the ping left.
         var at = DateTime.Now;
