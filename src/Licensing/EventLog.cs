@@ -50,7 +50,7 @@ public sealed class EventLog
             }
             // Sorted by start time, not file order, so out-of-order appends still come back newest
             // first.
-            return results.OrderByDescending((SpeedTestResult r) => r.Start).Take(count).ToList();
+            return results.OrderByDescending(r => r.Start).Take(count).ToList();
         }
     }
 
